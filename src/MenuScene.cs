@@ -1,0 +1,8 @@
+public enum MenuScene {
+    OFF,
+    MainMenu,
+    InGame,
+    LevelSelect,
+    EpisodeSelect,
+    Achievements
+}

@@ -1,0 +1,6 @@
+public enum MenuState {
+    InActive,
+    PauseMenu,
+    GameWin,
+    Tutorial
+}

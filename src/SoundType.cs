@@ -1,0 +1,10 @@
+public enum SoundType {
+    Star,
+    Walk,
+    Boom,
+    BlueButton,
+    GreenButton,
+    YellowButton,
+    CandyUp,
+    BlowGum
+}

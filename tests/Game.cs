@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// The stand-in engine is one world: the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts a test from a fresh scene and plays it through the example's input, as a player would.
+static class Game
+{
+    public static void Start(string scene = "MainMenu", int level = 0, int width = 960, int height = 640)
+    {
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.SetInt("levelToLoad", level);
+        Player.Start(scene, width, height);
+    }
+
+    public static void Do(params string[] commands)
+    {
+        foreach (string command in commands) Assert.Null(Player.Command(command));
+    }
+
+    public static void Moves(string moves)
+    {
+        foreach (char move in moves) Do(move == 'U' ? "up" : move == 'D' ? "down" : move == 'L' ? "left" : "right");
+    }
+
+    public static T Find<T>() where T : Component
+    {
+        foreach (GameObject go in Host.Objects)
+            if (go.GetComponent<T>() != null) return go.GetComponent<T>();
+        return null;
+    }
+
+    public static List<string> Drawn(string kind)
+    {
+        List<string> drawn = new List<string>();
+        foreach (GuiNote note in Host.Gui)
+            if (note.Kind == kind) drawn.Add(note.Text);
+        return drawn;
+    }
+
+    public static GameObject Object(string name)
+    {
+        foreach (GameObject go in Host.Objects)
+            if (go.name == name) return go;
+        return null;
+    }
+
+    public static SaveLoad Saved { get { return Find<Tools>().saveload; } }
+}
