@@ -114,6 +114,6 @@ public class SaveLoad {
 
     public int GetLastOpenedLevel()
     {
-        return Mathf.Min(PlayerPrefs.GetInt("lastOpenedLevel", 0), levelsCount - 1);
+        return PlayerPrefs.GetInt("lastOpenedLevel", 0);
     }
 }

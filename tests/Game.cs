@@ -15,6 +15,20 @@ static class Game
         Player.Start(scene, width, height);
     }
 
+    // The Play scene at that level, its tutorial page closed.
+    public static Logic Level(int level)
+    {
+        Start("Play", level);
+        Logic logic = Find<Logic>();
+        if (logic.linkMenu.menuState == MenuState.Tutorial) Do("click buttonClose");
+        return logic;
+    }
+
+    public static string Solution(int level)
+    {
+        return System.IO.File.ReadAllLines("levels.txt")[level];
+    }
+
     public static void Do(params string[] commands)
     {
         foreach (string command in commands) Assert.Null(Player.Command(command));
@@ -43,8 +57,18 @@ static class Game
     public static GameObject Object(string name)
     {
         foreach (GameObject go in Host.Objects)
-            if (go.name == name) return go;
+            if (go.name == name || go.name == name + "(Clone)") return go;
         return null;
+    }
+
+    public static string Texture(string name)
+    {
+        return Object(name).renderer.material.mainTexture.name;
+    }
+
+    public static string Text(string name)
+    {
+        return Object(name).GetComponent<TextMesh>().text;
     }
 
     public static SaveLoad Saved { get { return Find<Tools>().saveload; } }

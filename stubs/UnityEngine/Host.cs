@@ -106,10 +106,10 @@ namespace UnityEngine
                     Call(b, "Start");
                 }
             foreach (MonoBehaviour b in behaviours.ToArray())
-                if (b.started && b.enabled && b != null) Call(b, "Update");
+                if (b.started && b.enabled && !b.dying && b != null) Call(b, "Update");
             Gui.Clear();
             foreach (MonoBehaviour b in behaviours.ToArray())
-                if (b.started && b.enabled && b != null) Call(b, "OnGUI");
+                if (b.started && b.enabled && !b.dying && b != null) Call(b, "OnGUI");
             foreach (KeyValuePair<Object, float> d in destroys.ToArray())
                 if (d.Value <= clock + 1e-4f)
                 {

@@ -9,6 +9,8 @@ namespace UnityEngine
     {
         string objectName;
         internal bool destroyed;
+        // Destroyed at the end of this frame; a behaviour gets no more calls in it.
+        internal bool dying;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
 
@@ -38,7 +40,9 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t)
         {
-            if (obj != null) Host.destroys.Add(new KeyValuePair<Object, float>(obj, Host.clock + t));
+            if (obj == null) return;
+            obj.dying = t <= 0f;
+            Host.destroys.Add(new KeyValuePair<Object, float>(obj, Host.clock + t));
         }
 
         public static void DestroyImmediate(Object obj) { Host.Remove(obj); }
