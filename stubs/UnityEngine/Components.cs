@@ -110,7 +110,7 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 point)
         {
             Vector3 offset = new Vector3(point.x - Screen.width / 2f, point.y - Screen.height / 2f) * UnitsPerPixel;
-            return new Ray(transform.position + offset, new Vector3(0f, 0f, 1f));
+            return new Ray(transform.position + offset);
         }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
@@ -122,7 +122,6 @@ namespace UnityEngine
 
     public class GUIStyle
     {
-        public string name;
     }
 
     public class GUISkin
@@ -131,7 +130,7 @@ namespace UnityEngine
 
         public GUIStyle GetStyle(string styleName)
         {
-            if (!styles.TryGetValue(styleName, out GUIStyle style)) styles[styleName] = style = new GUIStyle { name = styleName };
+            if (!styles.TryGetValue(styleName, out GUIStyle style)) styles[styleName] = style = new GUIStyle();
             return style;
         }
     }
