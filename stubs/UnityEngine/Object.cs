@@ -41,7 +41,7 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t)
         {
             if (obj == null) return;
-            obj.dying = t <= 0f;
+            if (t <= 0f) obj.dying = true;
             Host.destroys.Add(new KeyValuePair<Object, float>(obj, Host.clock + t));
         }
 
