@@ -108,7 +108,8 @@ public static class Player
         return text.ToString();
     }
 
-    static T Find<T>() where T : Component
+    // The first live component of that type in the scene.
+    public static T Find<T>() where T : Component
     {
         foreach (GameObject go in Host.Objects)
             if (go.GetComponent<T>() != null) return go.GetComponent<T>();

@@ -41,9 +41,7 @@ static class Game
 
     public static T Find<T>() where T : Component
     {
-        foreach (GameObject go in Host.Objects)
-            if (go.GetComponent<T>() != null) return go.GetComponent<T>();
-        return null;
+        return Player.Find<T>();
     }
 
     public static List<string> Drawn(string kind)
