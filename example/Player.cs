@@ -79,9 +79,7 @@ public static class Player
         text.AppendLine("scene: " + Application.loadedLevelName);
         foreach (string kind in new[] { "label", "button", "texture" })
         {
-            List<string> drawn = new List<string>();
-            foreach (GuiNote note in Host.Gui)
-                if (note.Kind == kind) drawn.Add(note.Text);
+            List<string> drawn = Drawn(kind);
             if (drawn.Count > 0) text.AppendLine(kind + "s: " + string.Join(" | ", drawn));
         }
         Logic logic = Find<Logic>();
@@ -106,6 +104,15 @@ public static class Player
         Host.OpenedUrls.Clear();
         if (logic != null && logic.createdLand != null) text.Append(Board(logic));
         return text.ToString();
+    }
+
+    // What the last frame's OnGUI drew of that kind (label, button, texture), in order.
+    public static List<string> Drawn(string kind)
+    {
+        List<string> drawn = new List<string>();
+        foreach (GuiNote note in Host.Gui)
+            if (note.Kind == kind) drawn.Add(note.Text);
+        return drawn;
     }
 
     // The first live component of that type in the scene.

@@ -46,10 +46,7 @@ static class Game
 
     public static List<string> Drawn(string kind)
     {
-        List<string> drawn = new List<string>();
-        foreach (GuiNote note in Host.Gui)
-            if (note.Kind == kind) drawn.Add(note.Text);
-        return drawn;
+        return Player.Drawn(kind);
     }
 
     public static GameObject Object(string name)
