@@ -265,7 +265,7 @@ public class Logic : MonoBehaviour
         // The score falls one point per second from 300. Once it reaches 0, movement input is no
         // longer read.
         levelScore = 300 - (int)levelTime;
-        if (levelScore < 0)
+        if (levelScore <= 0)
         {
             levelScore= 0;
         }
@@ -1406,7 +1406,9 @@ public class Logic : MonoBehaviour
         // The stand must be set before NormalizeCube so the correct resting texture is chosen.
         currentHeroStand = linkLevelsData.standStart[currentLevel];
         NormalizeCube();
-        // The intro animation then runs. Update ignores input until it returns to None.
+        // The intro animation then runs from its first frame. Update ignores input until it
+        // returns to None.
+        indexAnimation = -1;
         switch (currentHeroStand)
         {
             case HeroStand.Stand:
