@@ -28,7 +28,7 @@ public class EpisodeComplete : MonoBehaviour {
         bgrender.material.color = Backgroungs[numEpCOn].color;
 
         episodeTXT.text = "EPISODE " + (numEpCOn + 1).ToString() + " COMPLETE!";
-        starsCount.text = linkTools.saveload.GetCountAllStartInEpisode(numEpCOn).ToString();
+        starsCount.text = linkTools.saveload.GetCountAllStarsInEpisode(numEpCOn).ToString();
         scoreCount.text = "SCORE " + linkTools.saveload.LoadQuickScoreCountInEpisode(numEpCOn).ToString();
 
 	}

@@ -1163,10 +1163,10 @@ public class Logic : MonoBehaviour
             }
             // 125 is the full star count for one episode: 25 levels at up to 5 stars each, which
             // matches the currentLevel / 25 episode split in LoadLevel.
-            if (linkTools.saveload.GetCountAllStartInEpisode(0) == 125
-                || linkTools.saveload.GetCountAllStartInEpisode(1) == 125
-                || linkTools.saveload.GetCountAllStartInEpisode(2) == 125
-                || linkTools.saveload.GetCountAllStartInEpisode(3) == 125)
+            if (linkTools.saveload.GetCountAllStarsInEpisode(0) == 125
+                || linkTools.saveload.GetCountAllStarsInEpisode(1) == 125
+                || linkTools.saveload.GetCountAllStarsInEpisode(2) == 125
+                || linkTools.saveload.GetCountAllStarsInEpisode(3) == 125)
             {
                 linkTools.saveload.SaveAchievement(7);
             }

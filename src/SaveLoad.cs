@@ -71,7 +71,7 @@ public class SaveLoad {
     /// <summary>
     /// Stars and special stars of the episode's levels.
     /// </summary>
-    public int GetCountAllStartInEpisode(int episode)
+    public int GetCountAllStarsInEpisode(int episode)
     {
         int count = 0;
         for (int level = episode * levelsInEpisode; level < (episode + 1) * levelsInEpisode; level++)
@@ -97,7 +97,7 @@ public class SaveLoad {
         int count = 0;
         for (int episode = 0; episode < levelsCount / levelsInEpisode; episode++)
         {
-            count += GetCountAllStartInEpisode(episode);
+            count += GetCountAllStarsInEpisode(episode);
         }
         return count;
     }

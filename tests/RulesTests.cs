@@ -14,8 +14,8 @@ public class RulesTests
         saved.Save(30, 2, 0, 100);
         Assert.Equal(new[] { 3, 2 }, saved.Load(0));
         Assert.Equal(200, saved.LoadQuickScoreCountInEpisode(0));
-        Assert.Equal(5, saved.GetCountAllStartInEpisode(0));
-        Assert.Equal(2, saved.GetCountAllStartInEpisode(1));
+        Assert.Equal(5, saved.GetCountAllStarsInEpisode(0));
+        Assert.Equal(2, saved.GetCountAllStarsInEpisode(1));
         Assert.Equal(7, saved.LoadQuickCountAllStars());
         Assert.Equal(31, saved.GetLastOpenedLevel());
         saved.Save(0, 1, 0, 10);
