@@ -1265,9 +1265,9 @@ public class Logic : MonoBehaviour
         }
         // Each block of 25 levels picks one background colour. For example, level 30 gives 30 / 25
         // + 1 = 2.
-        int addIndex = currentLevel / 25 + 1;
+        int addIndex = currentLevel / SaveLoad.levelsInEpisode + 1;
         // Random.Range with ints excludes the upper bound, so the texture index is 1, 2 or 3.
-        bgPlane.renderer.material.mainTexture = linkLevelsData.Backgroungs[(UnityEngine.Random.Range(1, 4))].texture;
+        bgPlane.renderer.material.mainTexture = linkLevelsData.Backgroungs[UnityEngine.Random.Range(1, 4)].texture;
         bgPlane.renderer.material.color = linkLevelsData.Backgroungs[addIndex].color;
 
         if (createdLand != null)
