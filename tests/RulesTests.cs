@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The rules the jobs rest on.
+// The rules the features rest on.
 public class RulesTests
 {
     [Fact]

@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// One test a job, played through the example's input as a player would.
-public class JobsTests
+// One test a feature, played through the example's input as a player would.
+public class FeatureTests
 {
     [Fact]
     public void PlayingRollsTheBlockAndTheBarShowsLevelStepsAndScore()
